@@ -298,6 +298,7 @@ public class Game : MonoBehaviour
 
     void Update()
     {
+        dt = Time.deltaTime;
         User.UpdateLives();
     }
 

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 public class HUD : GUI_Base 
 {		
+	public enum eState { none, play, reviveForVideo, reviveForCash, controlSelect, tutorialBrake, tutorialWheelie }
+
 	[Header("HUD ELEMENTS")]
 	[Space(20)]
 	public Transform btnPause;
@@ -121,7 +123,7 @@ public class HUD : GUI_Base
 	string param_onComingStr = string.Empty;
 	string param_startsIn = string.Empty;
 	bool isEscEnabled = true;
-	public int hudState = -1;
+	public eState hudState = (eState)(-1);
 
 	public static bool needCounter = true;
 
@@ -156,7 +158,7 @@ public class HUD : GUI_Base
 
 		bool usePlugin = PluginManager.Instance != null;
 
-		if (User.Helmet == false || User.CameraMode == CameraController.eCameraMode.Helmet)
+		if (User.Helmet == false || User.CameraMode == (int)CameraController.eCameraMode.Helmet)
 		{
 			helmet.gameObject.SetActive(false);
 			helmet_broken.gameObject.SetActive(false);
@@ -605,7 +607,7 @@ public class HUD : GUI_Base
 
 	public void ShowHUD(int n)
 	{
-		hudState = n;
+		hudState = (eState)n;
 
 		isEscEnabled = n == 1;
 

@@ -1,0 +1,8 @@
+public class CameraController
+{
+	public enum eCameraMode
+	{
+		Cockpit,
+		Helmet
+	}
+}
