@@ -5,9 +5,7 @@ public class CoreManager
 {
 	public enum eNotificationRepeatInterval
 	{
-		None,
-		Day,
-		Week
+		None
 	}
 
 	public List<KeyValuePair<float, string>> notifications = new List<KeyValuePair<float, string>>();

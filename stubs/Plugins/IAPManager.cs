@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 public class IAPProduct
 {
-	public eIAP id;
 	public string formattedPrice;
 }
 
@@ -12,20 +11,17 @@ public class IAPManager
 {
 	public Action<eIAP> OnPurchaseSuccess;
 
-	public List<IAPProduct> products = null;
 	public List<eIAP> purchasesRequested = new List<eIAP>();
 	public List<eIAP> consumedProducts = new List<eIAP>();
 
 	public List<IAPProduct> GetIAPProducts()
 	{
-		return products;
+		return null;
 	}
 
 	public IAPProduct GetIAPProduct(eIAP iap)
 	{
-		if (products == null)
-			return null;
-		return products.Find(p => p.id == iap);
+		return null;
 	}
 
 	public void PurchaseProduct(eIAP iap)
