@@ -34,16 +34,14 @@ namespace UnityEngine
 	{
 		public float duration = 5;
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
 		public void Play() { Play(true); }
-		public void Play(bool withChildren) { isPlaying = true; isPaused = false; }
-		public void Pause() { isPlaying = false; isPaused = true; }
-		public void Stop() { isPlaying = false; isPaused = false; }
+		public void Play(bool withChildren) { isPlaying = true; }
+		public void Pause() { isPlaying = false; }
+		public void Stop() { isPlaying = false; }
 	}
 
 	public class AnimationState
 	{
-		public string name;
 		public float length = 1;
 	}
 
@@ -57,21 +55,18 @@ namespace UnityEngine
 			get
 			{
 				AnimationState s;
-				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name };
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState();
 				return s;
 			}
 		}
 
-		public string playing { get; private set; }
 		public bool isPlaying { get { return Time.time < endTime; } }
 		public bool Play() { return Play("Default"); }
 		public bool Play(string animation)
 		{
-			playing = animation;
 			endTime = Time.time + this[animation].length;
 			return true;
 		}
-		public void Stop() { endTime = -1; }
 	}
 
 	public class AudioClip : Object
@@ -87,7 +82,6 @@ namespace UnityEngine
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool isPlaying { get { return playing && (loop || clip == null || Time.time - startTime < clip.length); } }
 
 		public void Play()
@@ -97,7 +91,6 @@ namespace UnityEngine
 		}
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}
 
 	public class Camera : Behaviour

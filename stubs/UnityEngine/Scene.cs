@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static void Step(float dt = 1f / 60f)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += dt;
@@ -323,12 +322,6 @@ namespace UnityEngine
 				Advance(c);
 			}
 			coroutines.RemoveAll(c => c.done);
-		}
-
-		internal static IEnumerator Later(MonoBehaviour mb, string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Call(mb, methodName);
 		}
 	}
 }
