@@ -24,6 +24,7 @@ static class Play
 		AndroidJavaObject.installedPackages.Clear();
 		User.IsPlayerFromVersion1 = false;
 		User.LoadData();
+		User.CameraMode = 0;
 		Game.LastVideoAction = null;
 		Game.LastShareAction = null;
 		Game.LastShareFailedAction = null;
