@@ -69,7 +69,6 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object
 		{
 			if (typeof(Component).IsAssignableFrom(typeof(T))) return (T)(Object)Scene.Build(typeof(T), path, false);
-			if (typeof(T) == typeof(GameObject)) return (T)(Object)new GameObject(path, true);
 			T asset = (T)Activator.CreateInstance(typeof(T));
 			asset.name = path;
 			return asset;

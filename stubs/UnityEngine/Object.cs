@@ -25,15 +25,6 @@ namespace UnityEngine
 		public override string ToString() { return name; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Scene.Clone(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Scene.Clone(original);
-			Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return o;
-		}
-
 		public static void Destroy(Object obj) { Scene.Destroy(obj); }
 
 		public static Object[] FindObjectsOfType(Type type)
@@ -50,7 +41,6 @@ namespace UnityEngine
 	{
 		internal List<Component> components = new List<Component>();
 		internal bool isPrefab;
-		internal Type prefabType;
 		bool active = true;
 		public int layer;
 		public string tag = "Untagged";

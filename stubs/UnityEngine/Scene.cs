@@ -181,7 +181,6 @@ namespace UnityEngine
 			try
 			{
 				g = new GameObject(name, !live);
-				g.prefabType = t;
 				c = Add(g, t, true, 0);
 			}
 			finally { building--; }
@@ -191,33 +190,7 @@ namespace UnityEngine
 
 		internal static Object Clone(Object original)
 		{
-			GameObject src = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
-			GameObject copy;
-			if (src.prefabType != null)
-				copy = Build(src.prefabType, src.name + "(Clone)", true).gameObject;
-			else
-			{
-				building++;
-				try { copy = CopyTree(src, src.name + "(Clone)"); }
-				finally { building--; }
-				AwakeAll(copy);
-			}
-			return original is GameObject ? (Object)copy : copy.GetComponent(original.GetType());
-		}
-
-		static GameObject CopyTree(GameObject src, string name)
-		{
-			GameObject g = new GameObject(name);
-			g.layer = src.layer;
-			g.tag = src.tag;
-			g.SetActive(src.activeSelf);
-			g.transform.localPosition = src.transform.localPosition;
-			g.transform.localRotation = src.transform.localRotation;
-			g.transform.localScale = src.transform.localScale;
-			foreach (Component c in src.components.Skip(1)) Add(g, c.GetType(), false, 0);
-			foreach (Transform child in src.transform.children)
-				CopyTree(child.gameObject, child.gameObject.name).transform.SetParent(g.transform, false);
-			return g;
+			return Build(original.GetType(), original.name + "(Clone)", true);
 		}
 
 		internal static void Destroy(Object o)
