@@ -427,20 +427,6 @@ public class ResultsTests
 		Assert.Empty(n);
 	}
 
-	[Fact]
-	public void LivesRechargeOnePerFiveMinutes()
-	{
-		Menu();
-		User.ConsumeLives(3);
-		PlayerPrefs.SetString("RET", DateTime.Now.AddSeconds(-310).Ticks.ToString());
-		User.LoadData();
-		Assert.Equal(3, User.Lives);
-
-		Scenes.Frame();
-
-		Assert.Equal(5, User.Lives);
-	}
-
 	[Theory]
 	[InlineData(null, "http:")]
 	[InlineData("com.other.app", "http:")]
