@@ -27,6 +27,24 @@ public class MissionTests
 		Assert.Equal(1, User.MissionLevel);
 	}
 
+	[Fact]
+	public void ComboPaidAfterTheRunLeavesNextLevelUntouched()
+	{
+		Play.Veteran(0, 10);
+		Play.LoadLevel();
+		MissionSystem.missionParams = new float[] { 1000, 2000, 0 };
+		for (int i = 0; i < 900 && Play.Bike.currentSpeed <= Play.Bike.maxSpeed * 0.8f; i++)
+			Play.Frames(1);
+		GameLogic.Instance.OnNearMiss(eCarType.taxi, eCarColor.red);
+		GameLogic.Instance.OnNearMiss(eCarType.taxi, eCarColor.red);
+
+		Play.LeaveRoad();
+		Play.Seconds(6);
+		Assert.NotNull(Play.Results);
+		Assert.Equal(1, User.MissionLevel);
+		Assert.Equal(new float[3], MissionSystem.missionParams);
+	}
+
 	[Theory]
 	[InlineData(3, eGameMode.OneWay, 89, 0, false, T.score, 0, true)]
 	[InlineData(3, eGameMode.OneWay, 91, 0, false, T.score, 0, false)]
@@ -41,6 +59,7 @@ public class MissionTests
 	{
 		Play.Veteran(level);
 		User.GameMode = mode;
+		MissionSystem.OnResetLastMatchData();
 		MissionSystem.SetIngameParams(new MissionSystem.IngameParams { time = time, distance = distance, isOpposingLane = oncoming });
 		MissionSystem.OnEvent(type, 1, true);
 		MissionSystem.OnEvent(type, 1, true);
@@ -51,6 +70,7 @@ public class MissionTests
 	public void HighestValueKeptAndFinishedMissionStops()
 	{
 		Play.Veteran(4);
+		MissionSystem.OnResetLastMatchData();
 		MissionSystem.OnEvent(T.combo, 2, false);
 		MissionSystem.OnEvent(T.combo, 1, false);
 		Assert.Equal(2, MissionSystem.missionParams[0]);

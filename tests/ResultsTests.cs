@@ -319,26 +319,34 @@ public class ResultsTests
 	}
 
 	[Theory]
-	[InlineData(eUpgrade.speed, 100)]
-	[InlineData(eUpgrade.handling, 100)]
-	[InlineData(eUpgrade.brake, 100)]
-	[InlineData(eUpgrade.speed, 0)]
-	[InlineData(eUpgrade.brake, 0)]
-	public void UpgradeLevelsUpOrOffersShop(eUpgrade u, int extra)
+	[InlineData(eUpgrade.speed, 100, 0)]
+	[InlineData(eUpgrade.handling, 100, 0)]
+	[InlineData(eUpgrade.brake, 100, 0)]
+	[InlineData(eUpgrade.speed, 0, 0)]
+	[InlineData(eUpgrade.brake, 0, 0)]
+	[InlineData(eUpgrade.speed, 100000, 3)]
+	public void UpgradeLevelsUpOrOffersShop(eUpgrade u, int extra, int owned)
 	{
 		Play.Veteran(3, 20);
 		User.PurchaseBike(eBike.Scooter);
 		User.EarnCash(extra);
+		for (int i = 1; i <= owned; i++)
+			User.PurchaseUpgrade(eBike.Scooter, i, u);
 		Ride();
 		var g = ToResults().bikeUpgradeGUI;
-		int before = User.Cash, level = extra > 0 ? 1 : 0;
+		var button = new[] { g.btn_upgradeBike_Speed, g.btn_upgradeBike_Handling, g.btn_upgradeBike_Fuel }[(int)u];
+		int before = User.Cash, level = extra > 0 ? owned + 1 : owned;
 
-		Play.Tap(new[] { g.btn_upgradeBike_Speed, g.btn_upgradeBike_Handling, g.btn_upgradeBike_Fuel }[(int)u]);
+		Play.Tap(button);
 
 		Assert.Equal(level, User.GetBikeLevel(eBike.Scooter, u));
-		Assert.Equal(before - level * User.GetUpgradePrice(eBike.Scooter, 1), User.Cash);
-		Assert.Equal("$" + Util.FormatCash(User.GetUpgradePrice(eBike.Scooter, level + 1)), new[] { g.txt_upgradeBike_Speed, g.txt_upgradeBike_Handling, g.txt_upgradeBike_Fuel }[(int)u].text);
+		Assert.Equal(before - (level - owned) * User.GetUpgradePrice(eBike.Scooter, owned + 1), User.Cash);
+		Assert.Equal(level < 4 ? "$" + Util.FormatCash(User.GetUpgradePrice(eBike.Scooter, level + 1)) : "MAX", new[] { g.txt_upgradeBike_Speed, g.txt_upgradeBike_Handling, g.txt_upgradeBike_Fuel }[(int)u].text);
+		Assert.Equal(level < 4, button.gameObject.activeSelf);
 		Assert.Equal(level == 0, Gui.goYesNo.activeSelf && Gui.txt_yesNo.text == L("POPUP_not_enough_money"));
+		Play.LoadLevel();
+		Play.Seconds(1);
+		Assert.NotNull(Play.Hud);
 	}
 
 	[Theory]

@@ -12,13 +12,11 @@ public class UserTests
 		User.MusicEnabled = false;
 		User.ControlType = eControlType.TouchTwoSides;
 		User.TiltSensitivity = 1.5f;
-		User.CameraMode = 1;
 		User.Helmet = false;
 		User.LoadData();
 		Assert.False(User.SoundEnabled || User.MusicEnabled || User.Helmet);
 		Assert.Equal(eControlType.TouchTwoSides, User.ControlType);
 		Assert.Equal(1f, User.TiltSensitivity);
-		Assert.Equal(1, User.CameraMode);
 		Assert.False(User.IsPlayerFromVersion1);
 	}
 

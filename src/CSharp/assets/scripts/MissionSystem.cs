@@ -14,6 +14,7 @@ public static class MissionSystem
 		public bool isOpposingLane;
 	}
 	public static IngameParams ingameParams = new IngameParams();
+	static bool isMatchRunning;
 
 	public class Level
 	{
@@ -187,6 +188,8 @@ public static class MissionSystem
 
 	public static void OnEvent(Mission.eType type, float value, bool add)
 	{
+		if (!isMatchRunning)
+			return;
 		List<Mission> missions = GetActualLevel().missions;
 		for (int i = 0; i < missions.Count; i++)
 		{
@@ -215,6 +218,7 @@ public static class MissionSystem
 	public static void OnResetLastMatchData()
 	{
 		ingameParams = new IngameParams();
+		isMatchRunning = true;
 		List<Mission> missions = GetActualLevel().missions;
 		for (int i = 0; i < missions.Count; i++)
 		{
@@ -235,5 +239,6 @@ public static class MissionSystem
 			OnResetLastMatchData();
 		}
 		User.SaveData();
+		isMatchRunning = false;
 	}
 }

@@ -14,14 +14,15 @@ public class BikeUpgradeGUI : MonoBehaviour
 
 	public void RefreshGUI(BikeData data)
 	{
-		RefreshButton(txt_upgradeBike_Speed, data, eUpgrade.speed);
-		RefreshButton(txt_upgradeBike_Handling, data, eUpgrade.handling);
-		RefreshButton(txt_upgradeBike_Fuel, data, eUpgrade.brake);
+		RefreshButton(btn_upgradeBike_Speed, txt_upgradeBike_Speed, data, eUpgrade.speed);
+		RefreshButton(btn_upgradeBike_Handling, txt_upgradeBike_Handling, data, eUpgrade.handling);
+		RefreshButton(btn_upgradeBike_Fuel, txt_upgradeBike_Fuel, data, eUpgrade.brake);
 	}
 
-	void RefreshButton(TextMesh txt, BikeData data, eUpgrade upgrade)
+	void RefreshButton(Transform button, TextMesh txt, BikeData data, eUpgrade upgrade)
 	{
 		int level = User.GetBikeLevel(data.BikeType, upgrade);
+		button.gameObject.SetActive(level < 4);
 
 		if (level >= 4)
 			txt.SetText("MAX");
