@@ -33,10 +33,7 @@ public class MissionTests
 		Play.Veteran(0, 10);
 		Play.LoadLevel();
 		MissionSystem.missionParams = new float[] { 1000, 2000, 0 };
-		for (int i = 0; i < 900 && Play.Bike.currentSpeed <= Play.Bike.maxSpeed * 0.8f; i++)
-			Play.Frames(1);
-		GameLogic.Instance.OnNearMiss(eCarType.taxi, eCarColor.red);
-		GameLogic.Instance.OnNearMiss(eCarType.taxi, eCarColor.red);
+		Play.NearMisses(2);
 
 		Play.LeaveRoad();
 		Play.Seconds(6);

@@ -82,6 +82,14 @@ static class Play
 		get { return BikeController.Instance; }
 	}
 
+	public static void NearMisses(int n)
+	{
+		for (int i = 0; i < 900 && Play.Bike.currentSpeed <= Play.Bike.maxSpeed * 0.8f; i++)
+			Scenes.Frame();
+		for (int i = 0; i < n; i++)
+			GameLogic.Instance.OnNearMiss(eCarType.taxi, eCarColor.red);
+	}
+
 	public static void LeaveRoad()
 	{
 		Bike.transform.position = new Vector3(10, 0, Bike.transform.position.z);

@@ -42,14 +42,6 @@ public class ResultsTests
 		return ToResults();
 	}
 
-	static void NearMisses(int n)
-	{
-		for (int i = 0; i < 900 && Play.Bike.currentSpeed <= Play.Bike.maxSpeed * 0.8f; i++)
-			Scenes.Frame();
-		for (int i = 0; i < n; i++)
-			GameLogic.Instance.OnNearMiss(eCarType.taxi, eCarColor.red);
-	}
-
 	static void Menu()
 	{
 		Play.NewPlayer();
@@ -123,7 +115,7 @@ public class ResultsTests
 		User.SelectedBike = (int)bike;
 		User.HasDoubleCashIAP = doubled;
 		Ride();
-		NearMisses(nearMisses);
+		Play.NearMisses(nearMisses);
 		var r = ToResults();
 		var d = GameLogic.Instance.resultData;
 
@@ -166,7 +158,7 @@ public class ResultsTests
 	{
 		Play.Veteran(3, 20);
 		Ride();
-		NearMisses(nearMisses);
+		Play.NearMisses(nearMisses);
 		Play.Seconds(5.5f);
 		ToResults();
 		int score = GameLogic.Instance.resultData.score;
@@ -277,7 +269,7 @@ public class ResultsTests
 	{
 		Play.Veteran(3, 20);
 		Ride();
-		NearMisses(3);
+		Play.NearMisses(3);
 		var r = ToResults();
 		int cash = GameLogic.Instance.resultData.cash, before = User.Cash;
 		PluginManager.ads.isVideoAvailable = video;
