@@ -84,7 +84,7 @@ static class Play
 
 	public static void NearMisses(int n)
 	{
-		for (int i = 0; i < 900 && Play.Bike.currentSpeed <= Play.Bike.maxSpeed * 0.8f; i++)
+		for (int i = 0; i < 900 && Bike.currentSpeed <= Bike.maxSpeed * 0.8f; i++)
 			Scenes.Frame();
 		for (int i = 0; i < n; i++)
 			GameLogic.Instance.OnNearMiss(eCarType.taxi, eCarColor.red);
