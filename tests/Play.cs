@@ -21,6 +21,7 @@ static class Play
 		PluginManager.core = new CoreManager();
 		Application.openedURLs.Clear();
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Application.platform = RuntimePlatform.Android;
 		AndroidJavaObject.installedPackages.Clear();
 		User.IsPlayerFromVersion1 = false;
 		User.LoadData();

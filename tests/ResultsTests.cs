@@ -431,9 +431,11 @@ public class ResultsTests
 	[InlineData(null, "http:")]
 	[InlineData("com.other.app", "http:")]
 	[InlineData("com.facebook.katana", "fb:")]
-	public void FacebookPageOpensAppWhenInstalled(string installed, string url)
+	[InlineData("com.facebook.katana", "http:", RuntimePlatform.IPhonePlayer)]
+	public void FacebookPageOpensAppWhenInstalled(string installed, string url, RuntimePlatform platform = RuntimePlatform.Android)
 	{
 		Menu();
+		Application.platform = platform;
 		if (installed != null)
 			AndroidJavaObject.installedPackages.Add(installed);
 

@@ -351,6 +351,14 @@ public class RideTests
 		Assert.Equal(police, SoundManager.Instance.GetComponentsInChildren<AudioSource>()[(int)SoundManager.eSoundClip2D.siren].isPlaying);
 		Assert.Equal(police, Play.Bike.PoliceSiren.isPlaying && Play.Bike.PoliceRadio.isPlaying);
 		Assert.Equal(police, Play.Hud.goSiren.activeSelf);
+		if (!police)
+			return;
+
+		Play.Bike.Restart();
+		float start = Play.Bike.GetDistance();
+		for (int i = 0; i < 3600 && Play.Bike.GetDistance() < start + BalanceTheGame.RoadblockDistance; i++)
+			Scenes.Frame();
+		Assert.Equal(2, GameLogic.GetPoliceLevel);
 	}
 
 	[Fact]
@@ -375,6 +383,7 @@ public class RideTests
 	{
 		Ride(eGameMode.OneWay);
 		Play.Seconds(5);
+		GameLogic.Instance.IncreasePoliceLevel();
 		Play.Tap(Play.Hud.btnPause);
 		int distance = (int)Play.Bike.GetDistance(), plays = User.PlayCount;
 		GUI2D.Instance.StartCoroutine(GameLogic.Instance.ReInit());
@@ -383,6 +392,7 @@ public class RideTests
 		Assert.True(User.BestScore > 0);
 		Assert.Equal(plays + 1, User.PlayCount);
 		Assert.Equal(0, MissionSystem.ingameParams.distance);
+		Assert.Equal(0, GameLogic.GetPoliceLevel);
 		Assert.Equal(HUD.eState.play, Play.Hud.hudState);
 	}
 }

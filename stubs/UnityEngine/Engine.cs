@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's static services: Time, Input, PlayerPrefs (in memory), Resources (blank placeholder
 // prefabs), Application, Screen, SystemInfo, physics queries (no colliders: nothing is hit), layers, attributes,
-// WWW and the Android Java bridge (a device with no apps installed unless the host lists some).
+// WWW and the Android Java bridge (an Android device with no apps installed unless the host lists some; off Android it throws).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,12 +75,15 @@ namespace UnityEngine
 		}
 	}
 
+	public enum RuntimePlatform { Android, IPhonePlayer }
+
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; }
 		public static int targetFrameRate = -1;
+		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static List<string> openedURLs = new List<string>();
 
@@ -151,12 +154,16 @@ namespace UnityEngine
 		public string error;
 	}
 
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		public static List<string> installedPackages = new List<string>();
 		object value;
 
-		public AndroidJavaObject(string className, params object[] args) { value = className; }
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			if (Application.platform != RuntimePlatform.Android) throw new Exception("AndroidJavaObject is only supported on Android");
+			value = className;
+		}
 		static AndroidJavaObject Wrap(object value) { return new AndroidJavaObject(string.Empty) { value = value }; }
 
 		public T Call<T>(string methodName, params object[] args)
@@ -173,6 +180,7 @@ namespace UnityEngine
 
 		public T Get<T>(string fieldName) { return fieldName == "packageName" ? (T)value : default(T); }
 		public T GetStatic<T>(string fieldName) { return (T)(object)new AndroidJavaObject("android.app.Activity"); }
+		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

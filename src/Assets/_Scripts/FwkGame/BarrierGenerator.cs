@@ -53,5 +53,6 @@ public class BarrierGenerator : MonoBehaviour
 	public void Restart()
 	{
 		barrierpool.DeSpawnAll();
+		nextDistance = ((int)(BikeController.Instance.GetDistance() / BalanceTheGame.RoadblockDistance) + 1) * BalanceTheGame.RoadblockDistance;
 	}
 }

@@ -252,7 +252,7 @@ public class Game : MonoBehaviour
     public void OpenFacebookPage()
     {
         // check if the facebook app is installed
-        if (IsAppInstalled("com.facebook.katana"))
+        if (Application.platform == RuntimePlatform.Android && IsAppInstalled("com.facebook.katana"))
             Application.OpenURL("fb://page/FACEBOOK_PAGE_ID");
         else
             Application.OpenURL("http://www.facebook.com/FACEBOOK_PAGE_ID");
@@ -288,6 +288,7 @@ public class Game : MonoBehaviour
         {
             AndroidJavaObject appInfo = appList.Call<AndroidJavaObject>("get", i);
             string packageNew = appInfo.Get<string>("packageName");
+            appInfo.Dispose();
             if (packageNew.CompareTo(bundleId) == 0)
             {
                 return true;

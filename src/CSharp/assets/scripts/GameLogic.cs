@@ -141,6 +141,7 @@ public class GameLogic : MonoBehaviour {
         comboMult = 0;
         comboScore = 0;
         comboTimer = 0;
+		policeLevel = 0;
 		maxWheelyTime = 0;
 		sumWheelyTime = 0;
 		maxCombo = 0;

@@ -489,8 +489,7 @@ public class HUD : GUI_Base
 
 	public void UpdateScores(int _score, int _distance, int _combo, int _comboMult, float _scoreMult, float _comboTimeT, float wheelieTime, float onComingTrafficTime, bool isPoliceChase)
 	{
-		if (_score % 3 == 0)
-			txt_score.SetText(Util.FormatCash(_score), false);
+		txt_score.SetText(Util.FormatCash(_score), false);
 
 		if (lastDistance != _distance / 1000.0f)
 		{
