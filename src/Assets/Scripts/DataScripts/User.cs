@@ -268,7 +268,7 @@ public static class User
 
 	public static int GetUpgradePrice(eBike bike, int level) {
 		BikeData bd = BikeDatas.GetBikeDataByID (bike);
-		int price = Mathf.RoundToInt (bd.Price * 0.03f * Mathf.Pow ((float)level, 1.7f));
+		int price = Mathf.RoundToInt (bd.Price * 0.03f * Mathf.Pow (level, 1.7f));
 		if (price > 1000) {
 			price = Mathf.RoundToInt (price / 1000f) * 1000;
 		} else {
@@ -279,7 +279,7 @@ public static class User
 
 	public static int GetUpgradePrice(int bikePrice, int level) {
 		Debug.Log (level);
-		int price = Mathf.RoundToInt (bikePrice * 0.025f * Mathf.Pow ((float)level, 1.7f));
+		int price = Mathf.RoundToInt (bikePrice * 0.025f * Mathf.Pow (level, 1.7f));
 		if (price > 1000) {
 			price = Mathf.RoundToInt (price / 1000f) * 1000;
 		} else {

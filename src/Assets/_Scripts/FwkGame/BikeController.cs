@@ -109,7 +109,7 @@ public class BikeController : MonoBehaviour
 				steering = b.Handling [User.GetBikeLevel ((eBike)User.SelectedBike, eUpgrade.handling)];
 				braking = 4 * b.Fuel [User.GetBikeLevel ((eBike)User.SelectedBike, eUpgrade.brake)];
 
-				bike = Instantiate (Resources.Load<Bike> (b.PrefabName)) as Bike;
+				bike = Instantiate (Resources.Load<Bike> (b.PrefabName));
 				bike.transform.parent = transform;
 				bike.transform.localPosition = Vector3.zero;
 				transmissionDelay = bike.transmissionDelay;

@@ -26,7 +26,7 @@ public class CarPool : MonoBehaviour
 		Car car = cars.Find(c => !c.gameObject.activeSelf && c.carType == type && c.carColor == color);
 		if (car == null)
 		{
-			car = Instantiate(Resources.Load<Car>("Cars/" + type)) as Car;
+			car = Instantiate(Resources.Load<Car>("Cars/" + type));
 			car.transform.parent = transform;
 			car.Init(type, color);
 			cars.Add(car);

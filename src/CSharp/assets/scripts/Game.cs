@@ -132,11 +132,11 @@ public class Game : MonoBehaviour
 
 	public static float GetScreenAspectScale()
 	{
-		return (float)GetScreenWidth() / (float)GetScreenHeight() / 1.7786666f;
+		return (float)GetScreenWidth() / GetScreenHeight() / 1.7786666f;
 	}
 	public static float GetWidthAspectScale()
 	{
-		return (float)GetScreenWidth() / 1334f;
+		return GetScreenWidth() / 1334f;
 	}
 
     void OnPurchaseSuccess(eIAP iap)

@@ -119,7 +119,7 @@ public class GameLogic : MonoBehaviour {
 		if (policeLevel >= BalanceTheGame.PoliceLevelHelicopter && !BikeController.Instance.Helicopter.gameObject.activeSelf)
 			BikeController.Instance.EnableHelicopter();
 
-		MissionSystem.OnEvent (MissionSystem.Mission.eType.reachPoliceLevel, (float)policeLevel + 1f, false);
+		MissionSystem.OnEvent (MissionSystem.Mission.eType.reachPoliceLevel, policeLevel + 1f, false);
 		GUI2D.Instance.GetHUD().UpdateStar (policeLevel);
 
 		PluginManager.social.SubmitScore (eLeaderboard.PoliceLevel, policeLevel + 1);
@@ -158,11 +158,11 @@ public class GameLogic : MonoBehaviour {
         nextTrafficJamTime = UnityEngine.Random.Range(15f, 30f);
         nextTrafficJamTimeBackward = UnityEngine.Random.Range(25f, 50f);
 
-		MissionSystem.OnEvent (MissionSystem.Mission.eType.reachPoliceLevel, (float)policeLevel + 1f, false);
+		MissionSystem.OnEvent (MissionSystem.Mission.eType.reachPoliceLevel, policeLevel + 1f, false);
 
 		var analData = new Dictionary<string, string>();
-		analData.Add("Bike", bikeData.Name.ToString());
-		analData.Add("GameMode", ((eGameMode)User.GameMode).ToString());
+		analData.Add("Bike", bikeData.Name);
+		analData.Add("GameMode", User.GameMode.ToString());
 		PluginManager.analytics.TrackEvent(eEvent.Play, analData);
     }
 

@@ -102,21 +102,21 @@ public class GUI2D : MonoBehaviour
 	{
 		if (id == eID.hud)
 		{
-			HUD hud = (HUD)Instantiate(Resources.Load<HUD>("HUD"));
+			HUD hud = Instantiate(Resources.Load<HUD>("HUD"));
 			AddGUI(hud, back, next);
 			StartCoroutine(hud.Show());
 			hud.Init();
 		}
 		else if (id == eID.results || id == eID.mission_results)
 		{
-			ResultsGUI results = (ResultsGUI)Instantiate(Resources.Load<ResultsGUI>("ResultsGUI"));
+			ResultsGUI results = Instantiate(Resources.Load<ResultsGUI>("ResultsGUI"));
 			AddGUI(results, back, next);
 			StartCoroutine(results.Show());
 			results.Init();
 		}
 		else
 		{
-			GUI_Base gui = (GUI_Base)Instantiate(Resources.Load<GUI_Base>(id.ToString()));
+			GUI_Base gui = Instantiate(Resources.Load<GUI_Base>(id.ToString()));
 			AddGUI(gui, back, next);
 			StartCoroutine(gui.Show());
 		}
