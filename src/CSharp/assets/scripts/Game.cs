@@ -58,8 +58,6 @@ public class Game : MonoBehaviour
 	{
         Init();
 
-		bool initializedCorrectly = PluginManager.Instance != null;
-
         //this needs to be here to get updated instance of ias etc.
         PluginManager.iap.OnPurchaseSuccess -= OnPurchaseSuccess;
         PluginManager.iap.OnPurchaseSuccess += OnPurchaseSuccess;

@@ -24,8 +24,7 @@ public class HUD_Fuel : MonoBehaviour
 	{
         this.fuel = fuel;
 
-        float f = fuel / 180f;
-        rend_pb_fuel.material.SetFloat("_Alpha", Mathf.Clamp01(1 - f));        
+        rend_pb_fuel.material.SetFloat("_Alpha", Mathf.Clamp01(1 - fuel / 180f));        
     }
 
 	public IEnumerator OnFuelAdded(float amount)

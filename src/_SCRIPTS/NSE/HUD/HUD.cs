@@ -156,8 +156,6 @@ public class HUD : GUI_Base
 
 		GUI2D.Instance.StartCoroutine(FlashInputButtons());
 
-		bool usePlugin = PluginManager.Instance != null;
-
 		if (User.Helmet == false || User.CameraMode == (int)CameraController.eCameraMode.Helmet)
 		{
 			helmet.gameObject.SetActive(false);

@@ -54,11 +54,8 @@ public class ResultsGUI : GUI_Base
 		distance = GameLogic.Instance.resultData.distance;
 		cash = GameLogic.Instance.resultData.cash;
 
-		bool a = distance == User.BestDistance;
-		bool b = score == User.BestScore;
-
-		go_best_distance.SetActive(a);
-		go_best_score.SetActive(b);
+		go_best_distance.SetActive(distance == User.BestDistance);
+		go_best_score.SetActive(score == User.BestScore);
 
 		txt_distance.SetText((distance/1000f).ToString("F1")+" km");
 		txt_score.SetText(Util.FormatCash(score));
