@@ -441,11 +441,11 @@ public static class User
 
     public static bool ReviveForCash()
     {
-        if (cash < 500) {
+        if (cash < GameLogic.REVIVE_CASH_COST) {
             return false;
         }
 
-        cash -= 500;
+        cash -= GameLogic.REVIVE_CASH_COST;
         SaveData ();
         return true;
     }

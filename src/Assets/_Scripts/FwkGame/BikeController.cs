@@ -603,7 +603,7 @@ public class BikeController : MonoBehaviour
 				currentSpeed = 0;
 
 				if (GUI2D.Instance.GetHUD () != null ) {
-					GUI2D.Instance.GetHUD ().ShowHUD (0);
+					GUI2D.Instance.GetHUD ().ShowHUD (HUD.eState.none);
 				}
 
 

@@ -322,10 +322,10 @@ public class Game : MonoBehaviour
         PluginManager.core.ClearLocalNotifications();
 
         float recharge = (float)User.GetRechargeCountdown();
-        float livesToRecharge = 6 - User.Lives - 1;
-        recharge = recharge + (livesToRecharge * 300f);
+        float livesToRecharge = User.USER_MAX_LIVES - User.Lives - 1;
+        recharge = recharge + (livesToRecharge * User.LIVES_RECHARGE_TIME);
 
-        if (User.Lives == 6 || User.HasPremiumIAP)
+        if (User.Lives == User.USER_MAX_LIVES || User.HasPremiumIAP)
             recharge = 0;
 
         if (recharge > 0)

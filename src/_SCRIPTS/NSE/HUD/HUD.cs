@@ -144,14 +144,14 @@ public class HUD : GUI_Base
 		{
 			Time.timeScale = 0;
 			BikeController.Instance.Pause(true);
-			ShowHUD(4);
+			ShowHUD(eState.controlSelect);
 			goControlSelected_Tilt.SetActive (User.ControlType == eControlType.Tilt);
 			goControlSelected_Touch.SetActive(User.ControlType == eControlType.TouchOneSide);
 			goControlSelected_Touch2.SetActive (User.ControlType == eControlType.TouchTwoSides);
 		}
 		else
 		{
-			ShowHUD(1);
+			ShowHUD(eState.play);
 		}
 
 		GUI2D.Instance.StartCoroutine(FlashInputButtons());
@@ -213,7 +213,7 @@ public class HUD : GUI_Base
 		{
 			if (BikeController.Instance.transform.position.z > 300)
 			{
-				ShowHUD(5);
+				ShowHUD(eState.tutorialBrake);
 				BikeController.Instance.Pause(true);
 				PlayerPrefs.SetInt("TUT1", 1);
 				wasTutorial1 = true;
@@ -224,7 +224,7 @@ public class HUD : GUI_Base
 		{
 			if (BikeController.Instance.transform.position.z > 0)
 			{
-				ShowHUD(6);
+				ShowHUD(eState.tutorialWheelie);
 				BikeController.Instance.Pause(true);
 				PlayerPrefs.SetInt("TUT2", 1);
 				wasTutorial2 = true;
@@ -360,7 +360,7 @@ public class HUD : GUI_Base
 	{
 		Time.timeScale = 1;
 		BikeController.Instance.Pause(false);
-		ShowHUD(1);
+		ShowHUD(eState.play);
 
 		RefreshControls();
 	}
@@ -369,7 +369,7 @@ public class HUD : GUI_Base
 	{
 		Time.timeScale = 1;
 		BikeController.Instance.Pause(false);
-		ShowHUD(1);
+		ShowHUD(eState.play);
 		counter = -1;
 	}
 
@@ -602,43 +602,43 @@ public class HUD : GUI_Base
 		trPoliceRoadblockMessage.gameObject.SetActive(false);
 	}
 
-	public void ShowHUD(int n)
+	public void ShowHUD(eState n)
 	{
-		hudState = (eState)n;
+		hudState = n;
 
-		isEscEnabled = n == 1;
+		isEscEnabled = n == eState.play;
 
 		if (goHUD != null)
 		{
-			goHUD.SetActive(n == 1);
+			goHUD.SetActive(n == eState.play);
 		}
 
 		if (goReviveForVideo != null)
 		{
-            goReviveForVideo.SetActive(n == 2);
+            goReviveForVideo.SetActive(n == eState.reviveForVideo);
         }
 
 		if (goReviveForCash != null)
 		{
-            goReviveForCash.SetActive(n == 3);
+            goReviveForCash.SetActive(n == eState.reviveForCash);
         }
 
 		if (goControlSelect != null)
 		{
-			goControlSelect.SetActive(n == 4);
+			goControlSelect.SetActive(n == eState.controlSelect);
 		}
 
 		if (goTutorialBrake != null)
 		{
-			goTutorialBrake.SetActive(n == 5);
+			goTutorialBrake.SetActive(n == eState.tutorialBrake);
 		}
 
 		if (goTutorialWheelie != null)
 		{
-			goTutorialWheelie.SetActive(n == 6);
+			goTutorialWheelie.SetActive(n == eState.tutorialWheelie);
 		}
 
-		txt_counter.gameObject.SetActive(n == 1);
+		txt_counter.gameObject.SetActive(n == eState.play);
 		Debug.Log("---------------------- SHOW HUD - " + n);
 
 		if (User.MissionLevel < 2)
@@ -656,12 +656,12 @@ public class HUD : GUI_Base
 
         if (PluginManager.ads.IsVideoAdAvailable())
         {
-            ShowHUD(2);
+            ShowHUD(eState.reviveForVideo);
         }
-        else if (User.Cash >= 500)
+        else if (User.Cash >= GameLogic.REVIVE_CASH_COST)
         {
-            ShowHUD(3);
-			txt_reviveCash.SetText("$" + Util.FormatCash(500));
+            ShowHUD(eState.reviveForCash);
+			txt_reviveCash.SetText("$" + Util.FormatCash(GameLogic.REVIVE_CASH_COST));
 		}
         else
         {
@@ -686,7 +686,7 @@ public class HUD : GUI_Base
 
         if (GameLogic.wasRevived == false)
         {
-            ShowHUD(0);
+            ShowHUD(eState.none);
         }
 
         yield return new WaitForSeconds(0.2f);
@@ -759,7 +759,7 @@ public class HUD : GUI_Base
         reviveBtnTappedState = 1;
         SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_01);
         reviveT = 0;
-        ShowHUD(1);
+        ShowHUD(eState.play);
 
         if (forVideo && PluginManager.ads.IsVideoAdAvailable())
         {   
@@ -801,6 +801,6 @@ public class HUD : GUI_Base
         SoundManager.Instance.PlayAmbient((RoadGenerator.Instance.levelData.LevelType == eLevel.TropicalStorm) ?
             SoundManager.eAmbientType.Rainstorm : SoundManager.eAmbientType.EngineLoop);
 
-        ShowHUD(1);
+        ShowHUD(eState.play);
     }
 }
