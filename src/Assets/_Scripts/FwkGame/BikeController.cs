@@ -29,7 +29,7 @@ public class BikeController : MonoBehaviour
 		private float animBlend, wheelyBlend, camMaxX;
 		private float animSpeed = 5f;
 		private float startPoliceVal = 0.75f, snapshotTransTime = 0.3f;
-		private float picthDecreaseTransmission = 0.2f;
+		private float pitchDecreaseTransmission = 0.2f;
 
 		public ParticleSystem speedFx;
 
@@ -107,14 +107,14 @@ public class BikeController : MonoBehaviour
 				currentSpeed = maxSpeed * 0.3f;
 				acceleration = maxSpeed * 0.15f;
 				steering = b.Handling [User.GetBikeLevel ((eBike)User.SelectedBike, eUpgrade.handling)];
-				braking = 4 * b.Fuel [User.GetBikeLevel ((eBike)User.SelectedBike, eUpgrade.brake)];
+				braking = 4 * b.Braking [User.GetBikeLevel ((eBike)User.SelectedBike, eUpgrade.brake)];
 
 				bike = Instantiate (Resources.Load<Bike> (b.PrefabName));
 				bike.transform.parent = transform;
 				bike.transform.localPosition = Vector3.zero;
 				transmissionDelay = bike.transmissionDelay;
 				snapshotTransTime = bike.snapshotTransitionTime;
-				picthDecreaseTransmission = bike.transmissionPitchDecrease;
+				pitchDecreaseTransmission = bike.transmissionPitchDecrease;
 				startPoliceVal = b.PoliceLimit;
 		}
 
@@ -650,7 +650,7 @@ public class BikeController : MonoBehaviour
 				float a = (audio_Pitches [Gear - 1].y - audio_Pitches [g - 1].x) * RPM + audio_Pitches [g - 1].x;
 		if (IsTransmission()) {
 			float b = Mathf.Abs(transmissionTime - (transmissionDelay / 2)) / (transmissionDelay / 2);
-			a -= picthDecreaseTransmission * (1 - b);
+			a -= pitchDecreaseTransmission * (1 - b);
 		}
 				audio_EngineLoop.pitch = a;
 		

@@ -18,7 +18,7 @@ public class BikeData
 	public float[] MaxSpeed;
 
 	public float[] Handling;
-	public float[] Fuel;
+	public float[] Braking;
 	public bool Premium;
 
 	public string PrefabName;
@@ -38,7 +38,7 @@ public class BikeData
 		BikeType = bikeType;
 		MaxSpeed = maxSpeed;
 		Handling = handling;
-		Fuel = braking;
+		Braking = braking;
 		Premium = premium;
 		PoliceLimit = policeLimit;
 		PrefabName = prefabName;
