@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's object model: Object, GameObject, Component, Transform, Behaviour, MonoBehaviour.
-// Objects live in one scene; prefabs are blank placeholders built by Resources.Load (see Resources.cs).
+// Objects live in one scene; prefabs are blank placeholders built by Resources.Load (see Engine.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;

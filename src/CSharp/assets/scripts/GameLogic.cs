@@ -112,7 +112,6 @@ public class GameLogic : MonoBehaviour {
     }
 
 
-	#region splitted
 	public void IncreasePoliceLevel() {
 		++policeLevel;
 
@@ -131,8 +130,6 @@ public class GameLogic : MonoBehaviour {
 			return Instance.policeLevel;
 		}
 	}
-
-	#endregion
 
     public void Init()
     {
